@@ -55,9 +55,8 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
                     var workspace = new Uri(this.Framework.Workspace.Path + "\\");
                     var uri = new Uri(workspace, module_output);
 
-                    // AbsolutePath stays percent-escaped, so paths containing spaces come back as
-                    // "%20".
-                    build_output = new FileInfo(uri.AbsolutePath);
+                    // LocalPath is unescaped, so a workspace path with spaces stays as it is.
+                    build_output = new FileInfo(uri.LocalPath);
                 }
                 else
                 {
@@ -76,8 +75,9 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
             IEnumerable<String> dependencies = null;
 
             var build_output = GetBuildOutput(architecture);
-            // A null build output (BUILD not YES) throws NullReferenceException here before this
-            // check is reached.
+            // A module that is not built (BUILD not YES) has no build output and no dependencies.
+            if (build_output == null)
+                return Enumerable.Empty<String>();
             if (!build_output.Exists)
             {
                 throw new Exception(String.Format("Cannot find build output file {0}. Please rebuild the workspace", build_output.Name));

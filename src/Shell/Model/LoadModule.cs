@@ -53,7 +53,7 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
                     // ".\INTEL_A\code\bin\X.exe" resolves beneath it instead of replacing its last
                     // segment.
                     Uri test= new Uri( new Uri(this.Framework.Workspace.Path+"\\"), mkfPath);
-                    file = new FileInfo(test.AbsolutePath);
+                    file = new FileInfo(test.LocalPath);
                 }
                 else
                 {
@@ -72,7 +72,11 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
 
             IEnumerable<string> dependencies = null;
             FileInfo buildOutput = GetBuildOutput(architecture);
-            // A null build output from a disabled build will fail here before the existence check.
+            // A module that is not built (null build output) has no dependencies.
+            if ( buildOutput == null )
+            {
+                return Enumerable.Empty<string>();
+            }
             if ( !buildOutput.Exists )
             {
                 throw new System.Exception( string.Format("Cannot find build output file {0}. Please rebuild the workspace", buildOutput.Name ));
