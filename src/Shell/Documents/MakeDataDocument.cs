@@ -97,17 +97,35 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
 
         public void Save(String path)
         {
-            throw new NotImplementedException();
+            if (path == null)
+                throw new ArgumentNullException("path");
+
+            using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
+            {
+                Save(stream);
+            }
         }
 
         public void Save(Stream stream)
         {
-            throw new NotImplementedException();
+            if (stream == null)
+                throw new ArgumentNullException("stream");
+
+            using (var writer = new StreamWriter(stream))
+            {
+                Save(writer);
+            }
         }
 
         public void Save(TextWriter writer)
         {
-            throw new NotImplementedException();
+            if (writer == null)
+                throw new ArgumentNullException("writer");
+
+            foreach (var pair in this._dictionary)
+            {
+                writer.WriteLine("{0}={1}", pair.Key, pair.Value);
+            }
         }
     }
 }

@@ -43,11 +43,12 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
         public virtual Boolean Read()
         {
             var line = this._reader.ReadLine();
+            // Lines without '=', blank ones among them, are skipped.
+            while (line != null && line.IndexOf('=') == -1)
+                line = this._reader.ReadLine();
             if (line == null)
                 return false;
 
-            // A line with no '=' gives -1, and Substring(0, -1) then throws
-            // ArgumentOutOfRangeException, so blank lines are not tolerated.
             var index_of_equal = line.IndexOf('=');
             var key = line.Substring(0, index_of_equal).Trim();
             var value = new StringBuilder();

@@ -165,7 +165,13 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
         /// <param name="path">A relative or absolute file path.</param>
         public void Save(String path)
         {
-            throw new NotImplementedException();
+            if (path == null)
+                throw new ArgumentNullException("path");
+
+            using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
+            {
+                Save(stream);
+            }
         }
 
         /// <summary>
@@ -174,7 +180,13 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
         /// <param name="stream">The output stream.</param>
         public void Save(Stream stream)
         {
-            throw new NotImplementedException();
+            if (stream == null)
+                throw new ArgumentNullException("stream");
+
+            using (var writer = new StreamWriter(stream))
+            {
+                Save(writer);
+            }
         }
 
         /// <summary>
@@ -182,7 +194,15 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
         /// </summary>
         public void Save(TextWriter writer)
         {
-            throw new NotImplementedException();
+            if (writer == null)
+                throw new ArgumentNullException("writer");
+
+            // One "KEY = VALUE" line a pair, in the document's order, OS lines and repeated keys
+            // included.
+            foreach (var pair in this._keyValuesPairs)
+            {
+                writer.WriteLine("{0} = {1}", pair.Key, pair.Value);
+            }
         }
         #endregion Save
     }

@@ -87,9 +87,11 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
                 }
                 else
                 {
-                    // Each piece is trimmed and joined with no separator, so "a \" followed by "b"
-                    // gives "ab", not "a b".
+                    // Each piece is trimmed and joined with one space, as make does, so "a \"
+                    // followed by "b" gives "a b".
                     value.Append(line.Substring(0, index_of_backslash).Trim());
+                    if (value.Length > 0 && value[value.Length - 1] != ' ')
+                        value.Append(' ');
                     // If the input ends after a trailing backslash, ReadLine returns null and the
                     // loop ends with the value gathered so far.
                     line = RemoveComment(this.Reader.ReadLine());
@@ -97,7 +99,7 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
             }
 
             this.Key = key;
-            this.Value = value.ToString();
+            this.Value = value.ToString().TrimEnd();
             return true;
         }
 

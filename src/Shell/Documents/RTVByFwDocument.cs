@@ -141,12 +141,10 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents {
         public override int GetHashCode() {
             unchecked {
                 int hashCode = 17;
-                // Selection is hashed but not compared in Equals, so two equal entries with
-                // different selection can hash differently.
+                // Selection is left out, as in Equals, so equal entries hash alike.
                 hashCode = hashCode * 23 + (BuildDate != null ? BuildDate.GetHashCode() : 0);
                 hashCode = hashCode * 23 + (FilePath != null ? FilePath.GetHashCode() : 0);
                 hashCode = hashCode * 23 + (Framework != null ? Framework.GetHashCode() : 0);
-                hashCode = hashCode * 23 + Selection.GetHashCode();
                 return hashCode;
             }
         }
