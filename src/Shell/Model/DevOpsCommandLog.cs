@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
+using System.Diagnostics;
 using QuavaNex.VisualStudio.Common.Foundation;
 
 namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model {
@@ -59,8 +60,15 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model {
                 return _steps;
             }
         }
+        /// <summary>
+        /// Writes the log's id, command and status to debug output, then each of its steps.
+        /// </summary>
         public void Dump() {
-
+            Debug.WriteLine("============DevOpsCommandLog=================");
+            Debug.WriteLine("Id=" + Id);
+            Debug.WriteLine("commandName=" + commandName);
+            Debug.WriteLine("Status=" + Status.ToString());
+            foreach (DevOpsStepItem step in Steps) step.Dump();
         }
         /// <summary>
         /// Only Id is compared; GetHashCode is not overridden to match, so hashed collections do
