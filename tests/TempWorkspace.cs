@@ -28,7 +28,7 @@ namespace QuavaNex.VisualStudio.IDE.Business.Tests
         }
 
         /// <summary>
-        /// Copies this test assembly, a real PE image, to a file under the workspace.
+        /// Copies the assembly that holds the type, a real PE image, to a file under the workspace.
         /// </summary>
         public String CopyAssembly(String relativePath, Type type)
         {
