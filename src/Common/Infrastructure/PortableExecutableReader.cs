@@ -53,10 +53,8 @@ namespace QuavaNex.VisualStudio.Common.Infrastructure
 
             var optional_header = stream.Position;
             var magic = this._reader.ReadUInt16();
-            // The data directories start at 96 bytes into a PE32 optional header and 112 into a
-            // PE32+ one; the import directory is the second.
-            if (magic != 0x10B && magic != 0x20B)
-                throw new BadImageFormatException("Unknown optional header magic.");
+            // The data directories start at 96 bytes into a PE32 (0x10B) optional header and 112
+            // into a PE32+ (0x20B) one; the import directory is the second.
             stream.Seek(optional_header + (magic == 0x10B ? 96 : 112) + 8, SeekOrigin.Begin);
             var import_rva = this._reader.ReadUInt32();
             if (import_rva == 0)
