@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using QuavaNex.VisualStudio.IDE.Business.Shell.Model;
 using Xunit;
 
@@ -42,12 +44,25 @@ namespace QuavaNex.VisualStudio.IDE.Business.Tests.Model
             using (var ws = new TempWorkspace())
             {
                 ws.Write("Fw/Cs.m/Imakefile.mk", "BUILT_OBJECT_TYPE = CSHARP\nPROGRAM_NAME = Cs\n");
-                ws.CopyAssembly("INTEL_A/code/bin/Cs.dll", typeof(ModuleBase));
+                BuildCs(ws, typeof(Object));
 
                 var module = ModuleFactory.Get(ws.Combine("Fw/Cs.m"));
 
-                Assert.Contains("mscorlib", module.GetDependencies("INTEL_A"));
+                Assert.Equal(new[] { "mscorlib" }, module.GetDependencies("INTEL_A"));
+
+                // A rebuilt output is read again, not taken from the assembly loaded before.
+                BuildCs(ws, typeof(System.Data.DataSet));
+                Assert.Contains("System.Data", module.GetDependencies("INTEL_A"));
             }
+        }
+
+        // Writes INTEL_A\code\bin\Cs.dll with one class that derives from the given type.
+        private static void BuildCs(TempWorkspace ws, Type baseType)
+        {
+            var folder = System.IO.Directory.CreateDirectory(ws.Combine("INTEL_A/code/bin")).FullName;
+            var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Cs"), AssemblyBuilderAccess.Save, folder);
+            assembly.DefineDynamicModule("Cs", "Cs.dll").DefineType("Cs.Module", TypeAttributes.Public, baseType).CreateType();
+            assembly.Save("Cs.dll");
         }
 
         [Fact]

@@ -83,9 +83,9 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
                 throw new Exception(String.Format("Cannot find build output file {0}. Please rebuild the workspace", build_output.Name));
             }
 
-            // LoadFrom loads into the current AppDomain, and the assembly stays loaded there,
-            // which keeps the file locked.
-            var assembly = Assembly.LoadFrom(build_output.FullName);
+            // Loaded from the file's bytes, so the file is not locked and a rebuilt output is read
+            // again.
+            var assembly = Assembly.Load(File.ReadAllBytes(build_output.FullName));
 
             //Load the assembly from the current file
             dependencies = assembly.GetReferencedAssemblies().Select(a => a.Name);

@@ -71,14 +71,21 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model {
             foreach (DevOpsStepItem step in Steps) step.Dump();
         }
         /// <summary>
-        /// Only Id is compared; GetHashCode is not overridden to match, so hashed collections do
-        /// not use this equality.
+        /// Only Id is compared, in Equals and GetHashCode alike.
         /// </summary>
         public bool Equals(DevOpsCommandLog other) {
             if (ReferenceEquals(null, other)) return false;
             if (ReferenceEquals(this, other)) return true;
             if (!object.Equals(other.Id, Id)) return false;
             return true;
+        }
+
+        public override bool Equals(object obj) {
+            return Equals(obj as DevOpsCommandLog);
+        }
+
+        public override int GetHashCode() {
+            return Id != null ? Id.GetHashCode() : 0;
         }
 
         private string _Id;
