@@ -89,27 +89,26 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
             string[] items = line.Split('|');
             if (items.Length < 4)
               return (null);
-            string type = items[0];
+            string name = items[0];
             string uri = items[2];
             string description = items[3].Trim();
             string[] properties = items[1].Split(' ');
             if (properties.Length < 2)
               return (null);
-            string context = properties[0];
-            string framework = properties[1];
+            string type = properties[0];
+            string context = properties[1];
             string[] references = items[2].Split('/');
             if (references.Length < 2)
               return (null);
-            string name = references[0];
-            // Each property receives the value from the neighbouring field: Name gets field 0,
-            // Type gets the first word of field 1, Context gets the second word, and Framework
-            // gets the part of field 2 before the first '/'.
+            string framework = references[0];
+            // Name is field 0, Type and Context are the first two words of field 1, and Framework
+            // is the part of field 2 before the first '/'.
             var entry = new IndexDocumentEntry()
               {
-                Name = type,
-                Type = context,
-                Context = framework,
-                Framework = name,
+                Name = name,
+                Type = type,
+                Context = context,
+                Framework = framework,
                 Uri = new Uri(uri, UriKind.Relative),
                 Description = description,
               };
