@@ -305,13 +305,13 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
 
         public IEnumerable<ModuleBase> GetLinkedModules(String architecture)
         {
-            var ospl = new FileInfo(System.IO.Path.Combine(this.Path, "Objects", architecture, ".mkdata.mk"));
-            var odoc = MakeDataDocument.Load(ospl.OpenRead());
+            var mkdata = new FileInfo(System.IO.Path.Combine(this.Path, "Objects", architecture, ".mkdata.mk"));
+            var mkdata_document = MakeDataDocument.Load(mkdata.OpenRead());
 
             String[] mod_linkwiths = null;
-            if (odoc.Dictionary.ContainsKey("MOD_LINKWITH"))
+            if (mkdata_document.Dictionary.ContainsKey("MOD_LINKWITH"))
             {
-                mod_linkwiths = odoc.Dictionary["MOD_LINKWITH"].Replace("'", "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                mod_linkwiths = mkdata_document.Dictionary["MOD_LINKWITH"].Replace("'", "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             }
             else
             {
@@ -323,7 +323,7 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
                 // Each MOD_LINKWITH name is itself a key in the same file; its second
                 // space-separated field is taken as the module directory with double quotes
                 // stripped.
-                var parts = odoc.Dictionary[mod_linkwith].Replace("'", "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                var parts = mkdata_document.Dictionary[mod_linkwith].Replace("'", "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 var directory = parts[1].Replace("\"", "");
                 // Modules that ModuleFactory cannot resolve (null) are skipped without an error.
                 var module = ModuleFactory.Get(directory);
