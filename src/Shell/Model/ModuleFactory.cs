@@ -21,7 +21,7 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
                 MakeFileDocument document = MakeFileDocument.Load( imakeFile.OpenRead() );
                 // Nullable over a struct means HasValue is always true; a missing key yields a
                 // default pair whose Value is null, handled below.
-                KeyValuePair<string,string>? pair = document.KeyValuesPairs.FirstOrDefault(kvp=>kvp.Key == "BUILT_OBJECT_TYPE");
+                KeyValuePair<string,string>? pair = document.KeyValuesPairs.FirstOrDefault(kvp=>kvp.Key == ModuleBase.ModuleTypeKey);
                 if ( pair.HasValue )
                 {
                     string value = pair.Value.Value;
