@@ -28,12 +28,10 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
         {
             get
             {
-                Workspace workspace=null;
                 // A new Workspace is built from the parent directory on every read, so two reads
                 // never return the same instance.
                 string parentDirectory = Directory.GetParent(this.Path).FullName;
-                workspace = new Workspace(parentDirectory);
-                return workspace;
+                return new Workspace(parentDirectory);
             }
         }
         #endregion

@@ -60,12 +60,10 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
         {
             get
             {
-                Framework f = null;
                 // Builds a new Framework from the parent directory on every get, so callers never
                 // share one instance.
                 var parent = System.IO.Directory.GetParent(this.Path).FullName;
-                f = new Framework(parent);
-                return f;
+                return new Framework(parent);
             }
         }
 

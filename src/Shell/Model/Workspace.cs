@@ -74,8 +74,6 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
             string filePath = System.IO.Path.Combine(Path, string.Format("Install_config_{0}", architecture));
             if (File.Exists(filePath))
               {
-                int pos = filePath.IndexOf("Install_config_");
-                string type = filePath.Substring(pos + 15);
                 using (StreamReader reader = new StreamReader(File.OpenRead(filePath)))
                   {
                     string line = reader.ReadLine();
