@@ -32,15 +32,15 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
             // module.
             MakeFileDocument document = MakeFileDocument.Load( this.MakeFile.OpenRead() );
             IDictionary<string,string> pairs = GetKeyValuePairsForArchitecture( document.KeyValuesPairs, architecture);
-            string path = null;
+            string moduleName = null;
             if(pairs.ContainsKey("PROGRAM_NAME"))
             {
-                path = pairs["PROGRAM_NAME"];
+                moduleName = pairs["PROGRAM_NAME"];
             }
             else
             {
                 // Without PROGRAM_NAME the executable is named after the module directory.
-                path =GetModuleNameWithoutExtension(this.Path);
+                moduleName =GetModuleNameWithoutExtension(this.Path);
             }
             if(!pairs.ContainsKey("BUILD") || string.Equals(pairs["BUILD"], "YES", StringComparison.OrdinalIgnoreCase) )
             {
@@ -48,12 +48,12 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Model
                 // returning null.
                 if ( string.Equals(architecture, "INTEL_A", StringComparison.OrdinalIgnoreCase) || string.Equals(architecture, "WIN_B64", StringComparison.OrdinalIgnoreCase) )
                 {
-                    string mkfPath= string.Format(@".\{0}\code\bin\{1}.exe", architecture, path);
+                    string outputPath= string.Format(@".\{0}\code\bin\{1}.exe", architecture, moduleName);
                     // The trailing backslash makes the workspace a directory base, so
                     // ".\INTEL_A\code\bin\X.exe" resolves beneath it instead of replacing its last
                     // segment.
-                    Uri test= new Uri( new Uri(this.Framework.Workspace.Path+"\\"), mkfPath);
-                    file = new FileInfo(test.LocalPath);
+                    Uri uri= new Uri( new Uri(this.Framework.Workspace.Path+"\\"), outputPath);
+                    file = new FileInfo(uri.LocalPath);
                 }
                 else
                 {
