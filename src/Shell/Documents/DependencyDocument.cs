@@ -12,7 +12,7 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
     /// </summary>
     public class DependencyDocument
       {
-        private readonly List<string> _path;
+        private readonly List<string> _paths;
 
         /// <summary>
         /// Returns the live list, so callers' changes are kept in the document.
@@ -21,7 +21,7 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
           {
             get
               {
-                return (_path);
+                return (_paths);
               }
           }
         public DependencyDocument()
@@ -32,7 +32,7 @@ namespace QuavaNex.VisualStudio.IDE.Business.Shell.Documents
           {
             if (paths == null)
               throw new ArgumentNullException("paths");
-            _path = new List<string>(paths);
+            _paths = new List<string>(paths);
           }
         public static DependencyDocument Load(string path)
           {
